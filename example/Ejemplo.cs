@@ -68,7 +68,7 @@ public static class Ejemplo
 		{
 			var t = Clips(O("Torre").AddComponent<juegotorre>());
 			t.gameObject.AddComponent<AudioSource>();
-			t.Piezas3d = new[] { Fisico(Prefab("Bloque"), false), Fisico(Prefab("Bloque2"), false) };
+			t.Piezas3d = new[] { Fisico(Prefab("Bloque")), Fisico(Prefab("Bloque2")) };
 			t.Piezas3d[0].transform.position = t.Piezas3d[1].transform.position = new Vector3(0, 6, 0);
 			t.CamaraObj = Camara(5);
 			return;

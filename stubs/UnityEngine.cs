@@ -112,7 +112,7 @@ namespace UnityEngine
 	/// <summary>The engine's loop: the scene's objects, invokes, delayed destroys, frames and scene loads.</summary>
 	public static class Motor
 	{
-		public class Invocacion { public MonoBehaviour m; public string metodo; public float cuando, cada; }
+		internal class Invocacion { public MonoBehaviour m; public string metodo; public float cuando, cada; }
 		public static List<GameObject> objetos = new List<GameObject>();
 		internal static List<Invocacion> invocaciones = new List<Invocacion>();
 		internal static List<(float cuando, GameObject g)> destrucciones = new List<(float, GameObject)>();
