@@ -79,7 +79,8 @@ public static class Ejemplo
 		j.Piezas3d = new[] { Fisico(Prefab("Pieza")), Fisico(Prefab("Pieza2")), Fisico(Prefab("BombaNuclear")) };
 		j.Piezas3d[0].AddComponent<piezaia>();
 		j.Piezas3d[1].AddComponent<piezaia>();
-		j.Piezas3d[2].AddComponent<bombanuclear>().Explo = Prefab("Explosion");
+		GameObject explosion = Prefab("Explosion");
+		j.Piezas3d[2].AddComponent<bombanuclear>().Explo = explosion;
 		foreach (FieldInfo f in typeof(juego).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Text)))
 			f.SetValue(j, O(f.Name).AddComponent<Text>());
 		j.CamaraObj = Camara(5);
@@ -109,7 +110,7 @@ public static class Ejemplo
 		bola.AddComponent<AudioSource>();
 		var esfera = Clips(bola.AddComponent<esfera>());
 		esfera.EfectoGolpe = Prefab("EfectoGolpe");
-		esfera.Explosion = Prefab("Explosion");
+		esfera.Explosion = explosion;
 		esfera.CamContainer = j.CamaraObj;
 		var torre = O("Torre");
 		var toque = torre.AddComponent<TouchLogicV2>();

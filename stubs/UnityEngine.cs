@@ -78,7 +78,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool despierto, empezado;
-		public void Invoke(string methodName, float time) => Motor.invocaciones.Add(new Motor.Invocacion { m = this, metodo = methodName, cuando = Motor.tiempo + time });
+		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Motor.invocaciones.Add(new Motor.Invocacion { m = this, metodo = methodName, cuando = Motor.tiempo + time, cada = repeatRate });
 		public void CancelInvoke() => Motor.invocaciones.RemoveAll(i => i.m == this);
 		public void CancelInvoke(string methodName) => Motor.invocaciones.RemoveAll(i => i.m == this && i.metodo == methodName);
@@ -112,6 +112,7 @@ namespace UnityEngine
 	/// <summary>The engine's loop: the scene's objects, invokes, delayed destroys, frames and scene loads.</summary>
 	public static class Motor
 	{
+		/// <summary>A call by name when the scaled clock reaches cuando; again every cada seconds when cada > 0.</summary>
 		internal class Invocacion { public MonoBehaviour m; public string metodo; public float cuando, cada; }
 		public static List<GameObject> objetos = new List<GameObject>();
 		internal static List<Invocacion> invocaciones = new List<Invocacion>();
