@@ -112,9 +112,11 @@ public class TouchLogicV2 : MonoBehaviour
             if (Input.GetTouch(touchIndex).phase == TouchPhase.Ended)
             {
                 OnTouchEnded();
+                OnTouchEndedAnywhere();
             }
 
-            if (Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
+            // Only the watched finger steers, once a frame.
+            if (Input.GetTouch(touchIndex).phase == TouchPhase.Moved && currTouch == touch2Watch)
             {
                 OnTouchMoved();
             }

@@ -6,11 +6,11 @@ public class bombaatomica : MonoBehaviour {
 	public GameObject EfectoExpl;
 	bool Activada;
 	/// <summary>
-	/// Touching BolaSalta arms the bomb. It falls, removes itself after 6 s and scores 5.
+	/// Touching BolaSalta arms the bomb once. It falls, removes itself after 6 s and scores 5.
 	/// </summary>
 	void OnTriggerEnter(Collider other) {
 
-		if(other.gameObject.name== "BolaSalta")
+		if(other.gameObject.name== "BolaSalta" && !Activada)
 		{
 			GetComponent<Rigidbody>().isKinematic	=	false	;
 			Destroy(gameObject,6);

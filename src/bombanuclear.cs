@@ -12,7 +12,7 @@ public class bombanuclear : MonoBehaviour {
 	void OnCollisionEnter(Collision collision) {
 		if(collision.gameObject.tag =="Pieza")
 			Destroy(collision.gameObject); // en teoria solo se topara con esto
-		// On CuboFinal it hides at once but lives one more second.
+		// On CuboFinal, or on a contact after three explosions, it hides at once but lives one more second.
 		if(collision.gameObject.name  == "CuboFinal" || contaexpl > 2)
 		{
 			Destroy(gameObject,1);
@@ -21,6 +21,7 @@ public class bombanuclear : MonoBehaviour {
 		}
 		GameObject ex=(GameObject) Instantiate(Explo, transform.position,transform.rotation);
 		Destroy(ex,1);
+		contaexpl++;
 		Cayendo=false;
 	}
 	/// <summary>
