@@ -315,7 +315,7 @@ public class Trabajos
 		Run("touch began", "wait 0.02", "touch moved 10", "wait 0.02", "touch ended", "wait 0.02");
 		Assert.Equal(10 * 100 * 0.02f * Time.timeScale, G("Torre").transform.eulerAngles.y, 3);
 		// Two fingers: only the newer steers, once a frame; once it lifts, the other drags without effect or error.
-		foreach (var (fases, dx) in new[] { ("began began", 0f), ("moved moved", 10f), ("moved ended", 0f), ("moved", 0f) })
+		foreach (var (fases, dx) in new[] { ("began began", 0f), ("moved moved", 10f), ("moved ended", 5f), ("moved", 5f) })
 		{
 			Input.touches = fases.Split(' ').Select(f => new Touch { phase = Enum.Parse<TouchPhase>(f, true), deltaPosition = new Vector2(dx, 0) }).ToArray();
 			Run("wait 0.02");
