@@ -185,11 +185,11 @@ public class esfera : MonoBehaviour {
 	void Update () {
 		// && binds tighter than ||, so the ball count only limits the lower-bound test in each
 		// condition.
-		if( transform.localScale.x >0.36f || transform.localScale.x < 0.34f && numbolasazules !=5)
+		if( transform.localScale.x >0.36f || transform.localScale.x < 0.34f && numbolasazules != MaxBolasAzules)
 		{
 			transform.localScale = Vector3.Lerp(transform.localScale, escala,2* Time.deltaTime);
 		}
-		if( transform.localScale.x >0.7f || transform.localScale.x < 0.6f &&  numbolasazules==5)
+		if( transform.localScale.x >0.7f || transform.localScale.x < 0.6f &&  numbolasazules== MaxBolasAzules)
 		{
 			transform.localScale = Vector3.Lerp(transform.localScale, escala,2* Time.deltaTime);
 		}
