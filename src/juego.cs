@@ -48,7 +48,7 @@ public class juego : MonoBehaviour {
 		SubePuntos(2);
 		nPiezas++;
 		int maximo= 10+ 2 * nNivel;
-		float fAvance =  (float)nPiezas/ (float)maximo;
+		float fAvance =  (float)nPiezas/ maximo;
 		Vector3 Escala= Barra.localScale;
 		// The progress bar width is nPiezas / maximo, so it can pass 1 on the final piece. For
 		// example, 17/16.
