@@ -3,8 +3,8 @@ using UnityEngine;
 public class btnmenu : MonoBehaviour {
 	public GameObject PanelBotones;
 	public AudioClip Beep;
-	public GameObject PanelMusica; // panel que contiene la m√∫sica ambiental o AudioListener
-	public GameObject PanelMusica2; // segundo objeto con musica, este panel es para el silencio en la cuenta atr√°s
+	public GameObject PanelMusica; // panel que contiene la música ambiental o AudioListener
+	public GameObject PanelMusica2; // segundo objeto con musica, este panel es para el silencio en la cuenta atrás
 
 	public void PulsaOpciones()
 	{
